@@ -1,0 +1,17 @@
+namespace Melviza.Device.Dtm.Messages
+{
+    using Fdt.Dtm;
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// Carries no value; the message type alone asks the device to set the upper range of the
+    /// primary variable.
+    /// </summary>
+    [DataContract]
+    public class SetPvUpperRangeRequestMessage : DtmRequestMessage
+    {
+        public SetPvUpperRangeRequestMessage()
+        {
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+using Melviza.Device.Dtm.Enums;
+
+namespace Melviza.Dtm.UserInterface.Converters
+{
+    public class BodyTypeToImageConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // Unboxes directly: a null value or one of another type throws instead of returning
+            // null.
+            var asMelvizaBodyType = (MelvizaBodyType) value;
+            switch (asMelvizaBodyType)
+            {
+                case MelvizaBodyType.IU11:
+                    return _uri + "ID_T.png";
+                case MelvizaBodyType.IU12:
+                    return _uri + "ID_Ti.png";
+                case MelvizaBodyType.IU41:
+                    return _uri + "ID_N1.png";
+                case MelvizaBodyType.IU51:
+                    return _uri + "ID_Tr.png";
+                // Any other body type yields null, so no image is shown.
+                default:
+                    return null;
+            }
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Pack URI into the Shared assembly's Images folder; each case appends a file name.
+        /// </summary>
+        private static readonly string _uri = "pack://application:,,,/Shared;component/Images/";
+    }
+}
