@@ -189,7 +189,7 @@ namespace Melviza.Device.Dtm
             float etalon)
         {
             byte command;
-            if (adjustmentType == MeasurementsAdjustmentType.MA_ZERO)
+            if (adjustmentType == MeasurementsAdjustmentType.AdjustZero)
             {
                 command = 202;
             }
@@ -983,7 +983,7 @@ namespace Melviza.Device.Dtm
                 return DeviceTypeCheckResult.WrongDeviceType;
             }
 
-            return DeviceTypeCheckResult.DeviceTypeMatches;
+            return DeviceTypeCheckResult.VerificationCompletedSuccessfully;
         }
 
         /// <summary>

@@ -18,12 +18,12 @@ namespace MireFen.Dtm.UserInterface.MireFenUi
         private readonly MireFenFunction _function;
         private bool _isConnected;
         /// <summary>
-        /// Defaults of 3 seconds, 3 retries and the MireFen master type are sent to the
+        /// Defaults of 3 seconds, 3 retries and the primary master type are sent to the
         /// driver when the view model is built.
         /// </summary>
         private int _communicationTimeoutInSeconds = 3;
         private int _communicationRetriesNumber = 3;
-        private MasterType _masterType = MasterType.MireFen;
+        private MasterType _masterType = MasterType.Primary;
         private IEnumerable<string> _availableComPorts = new List<string>();
         private string _selectedComPort;
 

@@ -241,7 +241,7 @@ namespace Shared.Infrastructure
         /// <summary>
         /// Returns false for every failure. A UI message is sent only when there is an error text.
         /// </summary>
-        protected bool SendRequestAndProcessResponse(HartTransactionRequest request, Action<HartTransactionResponse> handler)
+        protected bool SendRequestAndProcessResponse(HartTransactionRequest request, Action<HartTransactionResponse> handler = null)
         {
             if (!TrySendRequestAndProcessResponseInternal(request, handler, out string error))
             {

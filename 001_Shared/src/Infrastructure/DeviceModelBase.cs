@@ -135,7 +135,7 @@ namespace Shared.Infrastructure
             DtmComponent = dtmComponent ?? throw new ArgumentNullException(nameof(dtmComponent));
 
             NetworkData = CreateNetworkDataContainer();
-            Reporting = new ReportingDummy();
+            Reporting = new ReportingDummy(DtmComponent);
             HardwareInformation = new HardwareInformationDummy(DtmComponent);
             InstanceData = new InstanceDataDummy(DtmComponent);
             Ports = new PortsDummy(DtmComponent);

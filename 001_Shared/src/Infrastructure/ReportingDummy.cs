@@ -1,6 +1,8 @@
 using System;
 using Fdt;
 using Fdt.Dtm;
+using Fdt.Dtm.CommonComponent.Contract;
+using Fdt.Dtm.CommonComponent.Contract.DtmOperations;
 using Fdt.Dtm.CommonComponent.Infrastructure.DtmOperations;
 using Fdt.Dtm.Reporting;
 
@@ -12,11 +14,13 @@ namespace Shared.Infrastructure
     /// </summary>
     public class ReportingDummy : IReporting
     {
+        private readonly IDtmComponent _dtmComponent;
         private readonly ReportInfo _reportInfo;
         public ReportInfo Reports => _reportInfo;
 
-        public ReportingDummy()
+        public ReportingDummy(IDtmComponent dtmComponent)
         {
+            _dtmComponent = dtmComponent;
             _reportInfo = new ReportInfo();
 
             _reportInfo.AvailableReports = new FdtList<ReportItem>
@@ -28,9 +32,12 @@ namespace Shared.Infrastructure
 
         public IAsyncResult BeginGenerateReport(int reportId, Uri directoryPath, ProgressCallback progress, AsyncCallback callback, object asyncState)
         {
-            // All arguments are ignored. The operation body returns an empty string, which
+            // The report id and path are ignored. The operation body returns an empty string, which
             // EndGenerateReport hands back.
-            var operation = new DtmOperation<string>("BeginGenerateReport", context => string.Empty);
+            var operation = new DtmOperation<string>("BeginGenerateReport", context => string.Empty, callback, asyncState);
+
+            _dtmComponent.DtmOperation.Start(operation, DtmOperationExecutionType.SingleParallelExecution);
+
             return operation;
         }
 

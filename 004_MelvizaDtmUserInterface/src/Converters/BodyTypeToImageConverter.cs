@@ -14,13 +14,13 @@ namespace Melviza.Dtm.UserInterface.Converters
             var asMelvizaBodyType = (MelvizaBodyType) value;
             switch (asMelvizaBodyType)
             {
-                case MelvizaBodyType.IU11:
+                case MelvizaBodyType.T:
                     return _uri + "ID_T.png";
-                case MelvizaBodyType.IU12:
+                case MelvizaBodyType.Ti:
                     return _uri + "ID_Ti.png";
-                case MelvizaBodyType.IU41:
+                case MelvizaBodyType.N:
                     return _uri + "ID_N1.png";
-                case MelvizaBodyType.IU51:
+                case MelvizaBodyType.TR_N1:
                     return _uri + "ID_Tr.png";
                 // Any other body type yields null, so no image is shown.
                 default:

@@ -37,6 +37,9 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
             // Release and Close both use this group name to start, cancel and wait for operations.
             // It must therefore be set before either of them runs.
             _operationsGroupName = "melvizaOperationsGroup";
+            // The connection state is asked for once the view model and the group name are set,
+            // because CheckIsConnected writes the view model and may start its reads.
+            CheckIsConnected();
 
             return melvizaView;
         }
@@ -101,7 +104,7 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
                 // The adjustment parameters are reset in place rather than set to null, because
                 // ReadRawPv and ResetMeasurementsAdjustment write straight into
                 // DeviceParameters.DeviceMeasurement and DeviceParameters.EtalonValue.
-                _viewModelInternal.MeasurementsAdjustment.DeviceParameters.MeasurementsAdjustmentType = MeasurementsAdjustmentType.NotSelected;
+                _viewModelInternal.MeasurementsAdjustment.DeviceParameters.MeasurementsAdjustmentType = MeasurementsAdjustmentType.AdjustZero;
                 _viewModelInternal.MeasurementsAdjustment.DeviceParameters.DeviceMeasurement.Value = 0;
                 _viewModelInternal.MeasurementsAdjustment.DeviceParameters.EtalonValue.Value = 0;
                 _viewModelInternal.ZeroTrimSettings.DeviceParameters = null;
@@ -702,7 +705,7 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
                             _viewModelInternal.ZeroTrimSettings.DeviceParameters = response.TrimSettings;
                         });
                     break;
-                case TrimType.Scale:
+                case TrimType.Span:
                     this.StartSendOperation<TrimSettings, ReadTrimSettingsResponseMessage>(
                         "ReadScaleTrimSettings",
                         "Считать настройки подстройки шкалы",
@@ -737,7 +740,7 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
                             _viewModelInternal.ZeroTrimSettings.DeviceParameters.IsActive = response.ActivateStatus;
                         });
                     break;
-                case TrimType.Scale:
+                case TrimType.Span:
                     this.StartSendOperation<TrimSettings, WriteTrimSettingsResponseMessage>(
                         "WriteScaleTrimSettings",
                         "Записать настройки подстройки шкалы",

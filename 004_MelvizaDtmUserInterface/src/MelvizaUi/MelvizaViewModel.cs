@@ -38,8 +38,6 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
                     return "Значение не может быть меньше 4 мА или больше 20 мА";
                 return null;
             });
-
-            _function.CheckIsConnected();
         }
 
         /// <summary>
@@ -157,9 +155,9 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
         public static IEnumerable<TransferFunction> TransferFunctionValues { get; } = new List<TransferFunction>
         {
             TransferFunction.Linear,
-            TransferFunction.Linear3_2,
+            TransferFunction.Sqrt3,
             TransferFunction.Sqrt,
-            TransferFunction.Sqrt3_2
+            TransferFunction.Sqrt5
         };
         /// <summary>
         /// Raw values 0..50; SqrtValuesToPercentConverter shows them as 0.0%..10.0% in steps of
@@ -167,12 +165,12 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
         /// </summary>
         public static IEnumerable<byte> SqrtValues { get; } = Enumerable.Range(0, 51).Select(item => (byte)item);
         /// <summary>
-        /// Only Normal and AboveNormal are offered as alarm levels.
+        /// Only Low and High are offered as alarm levels.
         /// </summary>
         public static IEnumerable<AlarmLevel> AlarmLevelValues { get; } = new List<AlarmLevel>
         {
-            AlarmLevel.Normal,
-            AlarmLevel.AboveNormal
+            AlarmLevel.Low,
+            AlarmLevel.High
         };
         /// <summary>
         /// Addresses 0..63 inclusive, as bytes.
@@ -256,11 +254,11 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
             ReadPeakDetectorCommand = new RelayCommand(_ => _function.ReadPeakDetector());
             ResetPeakDetectorCommand = new RelayCommand(_ => _function.ResetPeakDetector());
             ReadZeroTrimSettingsCommand = new RelayCommand(_ => _function.ReadTrimSettings(TrimType.Zero));
-            ReadScaleTrimSettingsCommand = new RelayCommand(_ => _function.ReadTrimSettings(TrimType.Scale));
+            ReadScaleTrimSettingsCommand = new RelayCommand(_ => _function.ReadTrimSettings(TrimType.Span));
             // IsActive is read at execution time from the matching trim container; zero and scale
             // trims are written separately.
             WriteZeroTrimSettingsCommand = new RelayCommand(_ => _function.WriteTrimSettings(TrimType.Zero, ZeroTrimSettings.DeviceParameters.IsActive));
-            WriteScaleTrimSettingsCommand = new RelayCommand(_ => _function.WriteTrimSettings(TrimType.Scale, ScaleTrimSettings.DeviceParameters.IsActive));
+            WriteScaleTrimSettingsCommand = new RelayCommand(_ => _function.WriteTrimSettings(TrimType.Span, ScaleTrimSettings.DeviceParameters.IsActive));
         }
     }
 }
