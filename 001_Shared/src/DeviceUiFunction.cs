@@ -26,7 +26,7 @@ namespace Shared
         /// <summary>
         /// Sends the request in an operation of the screen's group, so Close can cancel and wait
         /// for it. Nothing is sent while a disconnection is in progress. A failed response is
-        /// reported to the screen's messages under the description.
+        /// reported to the screen's messages under the description, on the UI thread.
         /// </summary>
         protected void StartSendOperation<TParams, TResponse>(string name, string description, DtmRequestMessage request,
             DeviceParametersContainer<TParams> container, Action<TResponse> onSuccess = null)
@@ -45,7 +45,8 @@ namespace Shared
                 }
                 else
                 {
-                    _viewModel.AddMessage(description + ". Ошибка.", true);
+                    _dtmOperation.Start(_operationsGroupName, new DtmOperation(name, uiContext => _viewModel.AddMessage(description + ". Ошибка.", true)),
+                        DtmOperationExecutionType.Asynchronous, DtmOperationThreadType.UiThread);
                 }
             });
 

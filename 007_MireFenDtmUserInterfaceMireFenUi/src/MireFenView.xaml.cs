@@ -9,7 +9,7 @@ namespace MireFen.Dtm.UserInterface.MireFenUi
     {
         public MireFenView()
         {
-            // Loads the compiled XAML, which declares no content, so the view stays empty.
+            // Loads the compiled XAML.
             InitializeComponent();
         }
     }
