@@ -1,5 +1,8 @@
 using System;
 using System.Linq;
+using Fdt;
+using Fdt.Communication;
+using Fdt.Communication.Hart;
 using Fdt.Dtm;
 using Fdt.Dtm.Functions;
 using Fdt.Dtm.Network.Hart;
@@ -68,6 +71,15 @@ namespace Tests
             Assert.Equal(DeviceTypeCheckResult.WrongDeviceType, session.Device.LastDeviceTypeCheckResult);
             Assert.Contains("Устройство не поддерживается.", session.Messages);
             Assert.DoesNotContain(session.Melviza.Events, message => message is UpdateConnectionStatusMessage);
+        }
+
+        [Fact]
+        public void RequestWithoutOneHartResponseFails()
+        {
+            var session = new Session();
+            session.Line.Answer = responses => new FdtList<TransactionResponse>();
+
+            Assert.False(session.Send<ReadMeasureResponseMessage>(new ReadMeasureRequestMessage()).IsSuccessful);
         }
 
         [Fact]
@@ -190,6 +202,16 @@ namespace Tests
 
             Assert.Equal(UnitCode.MPa, session.Send<WriteUnitCodeResponseMessage>(new WriteUnitCodeRequestMessage(UnitCode.MPa)).NewUnitCode);
             Assert.Equal((byte)UnitCode.MPa, session.Device.UnitCode);
+
+            // The range write and the re-read after it go unanswered.
+            session.Line.Answer = responses =>
+            {
+                var response = (HartTransactionResponse)responses[0];
+                if (response.CommandNumber == 35 || response.CommandNumber == 1)
+                    response.ErrorInformation = new Fdt.Datatypes.Hart.CommunicationError { ErrorDescriptor = "Нет ответа от устройства." };
+                return responses;
+            };
+            Assert.False(session.Send<WriteMeasureSettingsResponseMessage>(new WriteMeasureSettingsRequestMessage(settings)).IsSuccessful);
         }
 
         [Fact]

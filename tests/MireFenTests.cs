@@ -78,6 +78,10 @@ namespace Tests
         public void ChildConnectIsRefusedWhileTheModemIsNotConnected()
         {
             Assert.Throws<FdtConnectRefusedException>(() => Child.EndConnect(Child.BeginConnect(Channel, null, null, null, null, null)));
+
+            var request = Child.BeginCommunicationRequest(Channel, null, Guid.Empty, null, null, "state");
+            Assert.Equal("state", request.AsyncState);
+            Assert.Throws<FdtOperationFailedException>(() => Child.EndCommunicationRequest(request));
         }
 
         [Fact]

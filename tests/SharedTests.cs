@@ -50,11 +50,11 @@ namespace Tests
             string changed = null;
             settings.AssemblyNumberInput.PropertyChanged += (sender, e) => changed = e.PropertyName;
 
-            settings.AssemblyNumberInput.Value = 16777216;
+            settings.AssemblyNumberInput.Value = 16777215;
             Assert.Null(input["Value"]);
             Assert.Equal("Value", changed);
-            settings.AssemblyNumberInput.Value = 16777217;
-            Assert.Equal("Значение не может быть больше чем 16777216 (24-битное число).", input["Value"]);
+            settings.AssemblyNumberInput.Value = 16777216;
+            Assert.Equal("Значение не может быть больше чем 16777215 (24-битное число).", input["Value"]);
         }
     }
 }

@@ -385,11 +385,15 @@ namespace Melviza.Device.Dtm
                 });
             // A failed range write does not fail the whole operation. The success flag is reset,
             // and the unit and range reported to the caller are taken from a fresh read of the
-            // device.
+            // device; when that read fails too, the write fails.
             if (!isSuccessful)
             {
                 isSuccessful = true;
                 var readResponseMessage = ReadMeasureSettings();
+                if (!readResponseMessage.IsSuccessful)
+                {
+                    return new WriteMeasureSettingsResponseMessage(false);
+                }
                 newMeasureSettings.SensorUnitCode = readResponseMessage.MeasureSettings.SensorUnitCode;
                 newMeasureSettings.RecalculationUnitCode = newMeasureSettings.SensorUnitCode;
                 newMeasureSettings.PvUpperValueInput.Value = readResponseMessage.MeasureSettings.PvUpperValueInput.Value;
@@ -689,7 +693,8 @@ namespace Melviza.Device.Dtm
             bool isSuccessful = SendRequestAndProcessResponse(writeAssemblyNumberRequest,
                 response =>
                 {
-                    newAssemblyNumber = ((uint) data[0] << 16) + ((uint) data[1] << 8) + (uint) data[2];
+                    newAssemblyNumber = ((uint) response.CommunicationData[0] << 16) +
+                                        ((uint) response.CommunicationData[1] << 8) + (uint) response.CommunicationData[2];
                 });
 
             if (!isSuccessful)
@@ -699,7 +704,7 @@ namespace Melviza.Device.Dtm
 
             return new WriteAssemblyNumberResponseMessage(true)
             {
-                NewAssemblyNumber = assemblyNumber
+                NewAssemblyNumber = newAssemblyNumber
             };
         }
 

@@ -117,7 +117,7 @@ namespace MireFen.Dtm
 					}
 				},
 				callback,
-				communicationReference);
+				asyncState);
 				
 			_dtmComponent.DtmOperation.Start(operation, DtmOperationExecutionType.Serialized);
 			
@@ -312,7 +312,12 @@ namespace MireFen.Dtm
 				}
 
 				// CreateHartStatus reads data[0] and data[1]. A zero data count leaves data null,
-				// so CollectData's result must not be used here without that check.
+				// so a reply without both status bytes fails the parse.
+				if (data == null || data.Count < 2)
+				{
+					response = null;
+					return false;
+				}
 				HartStatus status = CreateHartStatus(data);
 				response = new HartTransactionResponse()
 				{

@@ -108,9 +108,15 @@ namespace MireFen.Dtm
 					var child = _dtmComponent.FrameApplication.Topology.BeginGetDtm(_childGuid, null, null);
 					IDtmProxy dtmProxy = _dtmComponent.FrameApplication.Topology.EndGetDtm(child);
 					FdtList<DtmRequestMessage> messages = new FdtList<DtmRequestMessage> { new SetDeviceAddressRequestMessage() };
-					var asyncResult = dtmProxy.DtmMessaging.BeginSendMessages(messages, null, null, null);
-					dtmProxy.DtmMessaging.EndSendMessages(asyncResult);
-					dtmProxy.Dispose();
+					try
+					{
+						var asyncResult = dtmProxy.DtmMessaging.BeginSendMessages(messages, null, null, null);
+						dtmProxy.DtmMessaging.EndSendMessages(asyncResult);
+					}
+					finally
+					{
+						dtmProxy.Dispose();
+					}
 					_childGuid = new Guid();
 					return addressList;
 				},

@@ -127,8 +127,17 @@ namespace MireFen.Dtm
                 //Send Connect
                 var connectAsyncResult = _dtmComponent.ParentCommunicationChannel.Communication.BeginConnect(null, abortMessage => { }, null, null, null);
                 // EndConnect waits for the parent channel to connect. Only after that is
-                // IsConnected set and the user interface told.
-                _dtmComponent.ParentCommunicationChannel.Communication.EndConnect(connectAsyncResult);
+                // IsConnected set and the user interface told; if it fails, the port is closed.
+                try
+                {
+                    _dtmComponent.ParentCommunicationChannel.Communication.EndConnect(connectAsyncResult);
+                }
+                catch
+                {
+                    _port.Close();
+                    _port = null;
+                    throw;
+                }
                 IsConnected = true;
                 _dtmComponent.Functions.SendUiFunctionEvent(new UpdateConnectionStatusMessage(true));
             });

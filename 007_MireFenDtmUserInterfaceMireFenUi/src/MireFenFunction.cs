@@ -153,13 +153,12 @@ namespace MireFen.Dtm.UserInterface.MireFenUi
 
         protected override void Close()
         {
+            // Cleared first so a disconnect event arriving during the wait starts no new scan.
+            _isViewOpened = false;
             // Clear the flag before waiting; otherwise the scan keeps rescheduling itself and
             // WaitAll would not return.
             _continuePortScan = false;
             _dtmOperation.WaitAll(_functionOperationsGroupName);
-            // Cleared last so events arriving during the wait may still start a scan; that scan
-            // stops at once because the flag is already false.
-            _isViewOpened = false;
         }
 
         protected override void ProcessDtmEvents(FdtList<DtmEventMessage> eventMessages)

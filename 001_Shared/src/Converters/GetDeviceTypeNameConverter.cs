@@ -43,6 +43,8 @@ public class GetDeviceTypeNameConverter : IMultiValueConverter
                         // cast above runs first.
                         case DeviceId.PI001_UP_OLD_H7:
                             return @"ПИ-001-УП";
+                        case DeviceId.ID_F_H7:
+                            return @"ИД-F";
                         default:
                             return null;
                     }

@@ -191,7 +191,16 @@ namespace Shared.Infrastructure
 
         private bool TrySendRequestAndProcessResponseInternal(HartTransactionRequest request, Action<HartTransactionResponse> handler, out string error)
         {
-            HartTransactionResponse hartTransactionResponse = SendRequest(request);
+            HartTransactionResponse hartTransactionResponse;
+            try
+            {
+                hartTransactionResponse = SendRequest(request);
+            }
+            catch (Exception ex)
+            {
+                error = ex.Message;
+                return false;
+            }
 
             if (hartTransactionResponse == null)
             {
@@ -365,7 +374,8 @@ namespace Shared.Infrastructure
                 }, null, null, null);
 
                 // On a connect failure, IsConnected stays false and no connection status message
-                // is sent. Disconnect is still issued to release the channel.
+                // is sent; the failure is shown as the last message. Disconnect is still issued to
+                // release the channel.
                 try
                 {
                     HartConnectResponse responseConnect = (HartConnectResponse)_deviceModel.DtmComponent.ParentCommunicationChannel.Communication.EndConnect(beginConnect);
@@ -373,8 +383,9 @@ namespace Shared.Infrastructure
                     _isPrimaryMaster = responseConnect.PrimaryMaster;
                     _preambuleCount = responseConnect.PreambleCount;
                 }
-                catch
+                catch (Exception ex)
                 {
+                    SendInfoMessage(string.Format("Подключение. Ошибка. {0}", ex.Message), true);
                     _isConnectionInProgress = false;
                     Disconnect();
                     return;

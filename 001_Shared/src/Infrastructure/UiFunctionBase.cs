@@ -30,7 +30,7 @@ namespace Shared.Infrastructure
             get { return _dtmSystemGuiLabel; }
             set
             {
-                if (string.IsNullOrEmpty(_dtmSystemGuiLabel))
+                if (string.IsNullOrEmpty(value))
                 {
                     throw new ArgumentNullException("DtmSystemGuiLabel");
                 }

@@ -29,12 +29,12 @@ public class AdditionalDeviceSettings : ViewModelBase
         public AdditionalDeviceSettings()
         {
             AssemblyNumberInput = new UintInput();
-            // Returns null when the value is accepted. 16777216 itself passes and 16777217 is
+            // Returns null when the value is accepted. 16777215 itself passes and 16777216 is
             // rejected.
             AssemblyNumberInput.SetValidator(value =>
             {
-                if (value > 16777216u)
-                    return "Значение не может быть больше чем 16777216 (24-битное число).";
+                if (value > 16777215u)
+                    return "Значение не может быть больше чем 16777215 (24-битное число).";
 
                 return null;
             });
