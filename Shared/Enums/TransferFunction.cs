@@ -3,7 +3,7 @@ using System.ComponentModel;
 namespace Shared.Enums
 {
     /// <summary>
-    /// Backed by byte, so every code fits 0..255. Codes 250–253 reuse the same numbers and texts as
+    /// Backed by byte, so every code fits 0..255. Codes 250–253 reuse the same numbers and names as
     /// the matching UnitCode members. Casting a byte with no named member, such as 6 or 229, still
     /// succeeds but gives a value that has no Description attribute.
     /// </summary>

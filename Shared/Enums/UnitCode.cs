@@ -185,37 +185,37 @@ namespace Shared.Enums
         ///дюйм водяного столба при 60 градусах
         ///</summary>
         [Description("InH₂0 @60°F")]
-        in_H2O_60_degrees_F = (int)145,
+        in_H2O_60_degrees_F = 145,
 
         ///<summary>
         ///килоом
         ///</summary>
         [Description("kΩ")]
-        kOhm = (int)163,
+        kOhm = 163,
 
         ///<summary>
         ///сантиметр водяного столба при 4 градусах
         ///</summary>
         [Description("cmH₂0 @4°C")]
-        cm_H2O_4_degrees_C = (int)170,
+        cm_H2O_4_degrees_C = 170,
 
         ///<summary>
         ///метр водяного столба при 4 градусах
         ///</summary>
         [Description("mH₂0 @4°C")]
-        m_H2O_4_degrees_C = (int)171,
+        m_H2O_4_degrees_C = 171,
 
         ///<summary>
         ///сантиметр ртутного столба
         ///</summary>
         [Description("cmHg")]
-        cmHg = (int)172,
+        cmHg = 172,
 
         ///<summary>
         ///фунт на квадратный фут
         ///</summary>
         [Description("lb/ft²")]
-        lb_ft2 = (int)173,
+        lb_ft2 = 173,
 
         ///<summary>
         ///GPa (giga)
@@ -223,67 +223,67 @@ namespace Shared.Enums
         /// В документации ошибка. Гекто, а не гига.
         ///</summary>
         [Description("hPa")]
-        hpa = (int)174,
+        hpa = 174,
 
         ///<summary>
         ///фунт на квадратный дюйм
         ///</summary>
         [Description("psia")]
-        psia = (int)175,
+        psia = 175,
 
         ///<summary>
         ///килограмм силы на квадратный метр
         ///</summary>
         [Description("kg/m²")]
-        kg_m2 = (int)176,
+        kg_m2 = 176,
 
         ///<summary>
         ///фут водяного столба при 4 градусах
         ///</summary>
         [Description("ftH₂0 @4°C")]
-        ft_H2O_4_degrees_C = (int)177,
+        ft_H2O_4_degrees_C = 177,
 
         ///<summary>
         ///фут водяного столба при 60 градусах
         ///</summary>
         [Description("ftH₂0 @60°F")]
-        ft_H2O_60_degrees_F = (int)178,
+        ft_H2O_60_degrees_F = 178,
 
         ///<summary>
         ///метр ртутного столба
         ///</summary>
         [Description("mHg")]
-        mHg = (int)179,
+        mHg = 179,
 
         ///<summary>
         ///мегафунт на квадратный дюйм
         ///</summary>
         [Description("Mpsi")]
-        mpsi = (int)180,
+        mpsi = 180,
 
         ///<summary>
         ///одна унция на квадратный дюйм
         ///</summary>
         [Description("oz/in²")]
-        oz_in2 = (int)181,
+        oz_in2 = 181,
 
         ///<summary>
         ///MPa
         ///</summary>
         [Description("MPa")]
-        MPa = (int)237,
+        MPa = 237,
 
         ///<summary>
         ///дюйм водяного столба при 4 градусах
         ///</summary>
         [Description("InH₂0 @4°C")]
-        in_H2O_4_degrees_C = (int)238,
+        in_H2O_4_degrees_C = 238,
 
         ///<summary>
         ///миллиметр водяного столба при 4 градусах
         ///</summary>
         [Description("mmH₂0 @4°C")]
-        mm_H2O_4_degrees_C = (int)239,
+        mm_H2O_4_degrees_C = 239,
 
         ///<summary>
         ///не используется

@@ -47,7 +47,7 @@ namespace Shared.Infrastructure
         public bool IsConnected { get; private set; }
 
         public HartDeviceAddress DeviceAddress { get; set; } = new HartDeviceAddress(0, "shortTag", "longTag",
-            default(HartDeviceAddress.AddressingModeSelection), new HartLongAddress(0, 0, 0, 0, 0));
+            HartDeviceAddress.AddressingModeSelection.ShortFrameAddress, new HartLongAddress(0, 0, 0, 0, 0));
 
 
         private DtmOperation CreateAndStartStopCommunicationOperation(AsyncCallback callback)
@@ -272,7 +272,7 @@ namespace Shared.Infrastructure
         /// </summary>
         private DeviceStatus CreateDeviceStatus(int deviceStatusValue)
         {
-            DeviceStatus deviceStatus = new DeviceStatus()
+            return new DeviceStatus()
             {
                 DeviceFaulty = (deviceStatusValue & 0x80) != 0,
                 ConfigurationChanged = (deviceStatusValue & 0x40) != 0,
@@ -283,8 +283,6 @@ namespace Shared.Infrastructure
                 SecondaryVariableOutOfRange = (deviceStatusValue & 0x02) != 0,
                 PrimaryVariableOutOfRange = (deviceStatusValue & 0x01) != 0
             };
-
-            return deviceStatus;
         }
 
 
@@ -328,7 +326,7 @@ namespace Shared.Infrastructure
         private AdditionalDeviceStatus CreateAdditionalDeviceStatus(byte statusDeviceSpecific0Value, 
             byte statusDeviceSpecific1Value, byte statusStandartdized0Value)
         {
-            AdditionalDeviceStatus additionalDeviceStatus = new AdditionalDeviceStatus()
+            return new AdditionalDeviceStatus()
             {
                 PrimarySensitiveElementInShortCurcuit = (statusDeviceSpecific0Value & 0x01) != 0,
                 PrimarySensitiveElementInOpenCurcuit = (statusDeviceSpecific0Value & 0x02) != 0,
@@ -349,8 +347,6 @@ namespace Shared.Infrastructure
                 EnvironmentParametersOutOfRange = (statusStandartdized0Value & 0x20) != 0,
                 WriteProtectionEnabled = (statusStandartdized0Value & 0x80) != 0,
             };
-
-            return additionalDeviceStatus;
         }
 
 
@@ -420,9 +416,7 @@ namespace Shared.Infrastructure
         public IAsyncResult BeginStopCommunication(ProgressCallback progress, AsyncCallback callback,
             object asyncState)
         {
-            DtmOperation operation = CreateAndStartStopCommunicationOperation(callback);
-
-            return operation;
+            return CreateAndStartStopCommunicationOperation(callback);
         }
 
 
@@ -443,37 +437,32 @@ namespace Shared.Infrastructure
         {
             AdditionalDeviceInfo additionalInfo = new AdditionalDeviceInfo();
 
-            byte requestBody = 13;
-            var request = new HartTransactionRequest(requestBody)
+            byte command = 13;
+            var request = new HartTransactionRequest(command)
             {
-                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, requestBody, null),
+                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, command, null),
             };
 
             bool isOk = SendRequestAndProcessResponse(request, response =>
             {
-                string tag = PackedString.GetString(response.CommunicationData.Take(6).ToArray());
-                string description = PackedString.GetString(response.CommunicationData.Skip(6).Take(12).ToArray());
-
-                additionalInfo.Tag = tag;
-                additionalInfo.Description = description;
+                additionalInfo.Tag = PackedString.GetString(response.CommunicationData.Take(6).ToArray());
+                additionalInfo.Description = PackedString.GetString(response.CommunicationData.Skip(6).Take(12).ToArray());
                 // Bytes 18, 19 and 20 hold day, month, and year minus 1900. A zero day or month
                 // throws in the DateTime constructor.
                 additionalInfo.Date = new DateTime(response.CommunicationData[20] + 1900, response.CommunicationData[19], response.CommunicationData[18]);
             });
 
-            requestBody = 12;
-            request = new HartTransactionRequest(requestBody)
+            command = 12;
+            request = new HartTransactionRequest(command)
             {
-                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, requestBody, null),
+                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, command, null),
             };
 
             // The &= still sends the second command when the first failed. Success needs every
             // command to succeed, and on failure the partly filled object is not returned.
             isOk &= SendRequestAndProcessResponse(request, response =>
             {
-                string tag = PackedString.GetString(response.CommunicationData.Take(24).ToArray());
-
-                additionalInfo.Note = tag;
+                additionalInfo.Note = PackedString.GetString(response.CommunicationData.Take(24).ToArray());
             });
 
             if (!isOk)
@@ -503,27 +492,23 @@ namespace Shared.Infrastructure
             requestData.Add((byte)additionalDeviceInfo.Date.Month);
             requestData.Add((byte)(additionalDeviceInfo.Date.Year - 1900));
 
-            byte requestBody = 18;
-            var request = new HartTransactionRequest(requestBody)
+            byte command = 18;
+            var request = new HartTransactionRequest(command)
             {
-                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, requestBody, requestData.ToArray()),
+                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, command, requestData.ToArray()),
             };
 
             bool isOk = SendRequestAndProcessResponse(request, response =>
             {
-                string tag = PackedString.GetString(response.CommunicationData.Take(6).ToArray());
-                string description = PackedString.GetString(response.CommunicationData.Skip(6).Take(12).ToArray());
-                DateTime date = new DateTime(response.CommunicationData[20] + 1900, (int)response.CommunicationData[19], (int)response.CommunicationData[18]);
-
-                newAdditionalInfo.Tag = tag;
-                newAdditionalInfo.Description = description;
-                newAdditionalInfo.Date = date;
+                newAdditionalInfo.Tag = PackedString.GetString(response.CommunicationData.Take(6).ToArray());
+                newAdditionalInfo.Description = PackedString.GetString(response.CommunicationData.Skip(6).Take(12).ToArray());
+                newAdditionalInfo.Date = new DateTime(response.CommunicationData[20] + 1900, response.CommunicationData[19], response.CommunicationData[18]);
             });
 
-            requestBody = 17;
-            request = new HartTransactionRequest(requestBody)
+            command = 17;
+            request = new HartTransactionRequest(command)
             {
-                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, requestBody, 
+                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, command, 
                     PackedString.GetBytes(PackedString.GetTemplateString(additionalDeviceInfo.Note, 32))),
             };
 
@@ -550,10 +535,10 @@ namespace Shared.Infrastructure
         {
             Measure measure = new Measure();
 
-            byte requestBody = 1;
-            var request = new HartTransactionRequest(requestBody)
+            byte command = 1;
+            var request = new HartTransactionRequest(command)
             {
-                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, requestBody, null),
+                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, command, null),
             };
 
             bool isOk = SendRequestAndProcessResponse(request, response =>
@@ -563,10 +548,10 @@ namespace Shared.Infrastructure
                 measure.UnitCode = (UnitCode)response.CommunicationData[0];
             });
 
-            requestBody = 2;
-            request = new HartTransactionRequest(requestBody)
+            command = 2;
+            request = new HartTransactionRequest(command)
             {
-                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, requestBody, null),
+                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, command, null),
             };
 
             isOk &= SendRequestAndProcessResponse(request, (response) =>
@@ -575,10 +560,10 @@ namespace Shared.Infrastructure
                 measure.Percent = GetFloat(response.CommunicationData, 4, true);
             });
 
-            requestBody = 14;
-            request = new HartTransactionRequest(requestBody)
+            command = 14;
+            request = new HartTransactionRequest(command)
             {
-                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, requestBody, null),
+                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, command, null),
             };
             
             isOk &= SendRequestAndProcessResponse(request, (response) =>
@@ -605,7 +590,7 @@ namespace Shared.Infrastructure
         {
             PvSimulation pvSimulation = new PvSimulation();
 
-            byte requestBody = 229;
+            byte command = 229;
 
             List<byte> requestData = new List<byte>()
             {
@@ -616,9 +601,9 @@ namespace Shared.Infrastructure
             // 1.0 sends 01 3F 80 00 00. The reply is read back with the same layout.
             requestData.AddRange(BitConverter.GetBytes(value).Reverse());
 
-            var request = new HartTransactionRequest(requestBody)
+            var request = new HartTransactionRequest(command)
             {
-                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, requestBody, 
+                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, command, 
                     requestData.ToArray()),
             };
 
@@ -643,10 +628,10 @@ namespace Shared.Infrastructure
 
         public SetCurrentLoopValueResponseMessage SetCurrentLoopValue(float currentLoopValue)
         {
-            byte requestBody = 40;
-            var request = new HartTransactionRequest(requestBody)
+            byte command = 40;
+            var request = new HartTransactionRequest(command)
             {
-                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, requestBody, 
+                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, command, 
                     BitConverter.GetBytes(currentLoopValue).Reverse().ToArray()),
             };
 
@@ -665,10 +650,10 @@ namespace Shared.Infrastructure
         {
             bool isWriteProtectionEnabled = false;
 
-            byte requestBody = 213;
-            var request = new HartTransactionRequest(requestBody)
+            byte command = 213;
+            var request = new HartTransactionRequest(command)
             {
-                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, requestBody,
+                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, command,
                     BitConverter.GetBytes(password).Reverse().ToArray()),
             };
 
@@ -700,12 +685,12 @@ namespace Shared.Infrastructure
 
         public ReadWriteProtectionStatusResponseMessage ReadWriteProtectionStatus()
         {
-            bool isReadWriteProtectionActivated = false;
+            bool isWriteProtectionEnabled = false;
 
-            byte requestBody = 15;
-            var request = new HartTransactionRequest(requestBody)
+            byte command = 15;
+            var request = new HartTransactionRequest(command)
             {
-                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, requestBody, null),
+                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, command, null),
             };
 
             bool isOk = SendRequestAndProcessResponse(request, response =>
@@ -714,11 +699,11 @@ namespace Shared.Infrastructure
                 // than 0 or 1 report false.
                 if (response.CommunicationData[15] == 0)
                 {
-                    isReadWriteProtectionActivated = false;
+                    isWriteProtectionEnabled = false;
                 }
                 else if (response.CommunicationData[15] == 1)
                 {
-                    isReadWriteProtectionActivated = true;
+                    isWriteProtectionEnabled = true;
                 }
             });
 
@@ -729,16 +714,16 @@ namespace Shared.Infrastructure
 
             return new ReadWriteProtectionStatusResponseMessage(true)
             {
-                IsWriteProtectionEnabled = isReadWriteProtectionActivated,
+                IsWriteProtectionEnabled = isWriteProtectionEnabled,
             };
         }
         
         public RebootDeviceResponseMessage RebootDevice()
         {
-            byte requestBody = 42;
-            var request = new HartTransactionRequest(requestBody)
+            byte command = 42;
+            var request = new HartTransactionRequest(command)
             {
-                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, requestBody, null),
+                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, command, null),
             };
 
             bool okResponse = SendRequestAndProcessResponse(request, null);
@@ -750,10 +735,10 @@ namespace Shared.Infrastructure
         {
             bool isResetComplete = false;
 
-            byte requestBody = 206;
-            var request = new HartTransactionRequest(requestBody)
+            byte command = 206;
+            var request = new HartTransactionRequest(command)
             {
-                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, requestBody, null),
+                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, command, null),
             };
 
             // The result depends only on the reply carrying no data bytes. A successful reply with
@@ -773,13 +758,13 @@ namespace Shared.Infrastructure
         {
             AdditionalDeviceStatus additionalDeviceStatus = null;
 
-            byte requestBody = 48;
+            byte command = 48;
             // Nine zero bytes are sent as request data. The reply is read at indices 0, 1 and 8,
             // so a reply shorter than 9 bytes fails as an index error.
             byte[] requestData = new byte[9];
-            var request = new HartTransactionRequest(requestBody)
+            var request = new HartTransactionRequest(command)
             {
-                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, requestBody, requestData),
+                CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, command, requestData),
             };
 
             bool okStatus = SendRequestAndProcessResponse(request, response =>

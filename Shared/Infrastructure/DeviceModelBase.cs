@@ -39,8 +39,7 @@ namespace Shared.Infrastructure
         /// </summary>
         protected virtual FunctionInfo CreateFunctions()
         {
-            var functionInfo = new FunctionInfo();
-            return functionInfo;
+            return new FunctionInfo();
         }
         /// <summary>
         /// BeginRelease runs this method inside the "Release" group. The predicate leaves that

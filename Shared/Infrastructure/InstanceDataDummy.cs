@@ -46,9 +46,9 @@ namespace Shared.Infrastructure
 
         public event DataInfoChangedEventHandler DataInfoChanged;
 
-        private void OnDataInfoChanged(FdtList<IdReference> changedaccessbiledata)
+        private void OnDataInfoChanged(FdtList<IdReference> changedData)
         {
-            DataInfoChanged?.Invoke(_dtmComponent.RuntimeInformation.DtmSystemTag, changedaccessbiledata);
+            DataInfoChanged?.Invoke(_dtmComponent.RuntimeInformation.DtmSystemTag, changedData);
         }
         #endregion
 

@@ -66,7 +66,7 @@ namespace Shared.Infrastructure
         private void DtmSpecificEventOccured(FdtList<DtmEventMessage> eventMessages)
         {
             var dtmOperation = new DtmOperation("ProcessDtmEvents",
-                                                action => ProcessDtmEvents(eventMessages));
+                                                context => ProcessDtmEvents(eventMessages));
             _dtmOperation.Start(dtmOperation, DtmOperationExecutionType.Asynchronous, DtmOperationThreadType.MessageHandler);
         }
 
@@ -88,15 +88,15 @@ namespace Shared.Infrastructure
             _logger = _uiComponent.Logger;
             _function = _uiComponent.Function;
 
-            var async = new DtmOperation("UiFunction.BeginInitialize", op =>
+            var operation = new DtmOperation("UiFunction.BeginInitialize", context =>
             {
                 // Subscribing before Initialize means ProcessDtmEvents can be scheduled while
                 // Initialize is still running.
                 _dtmUiMessaging.DtmSpecificEventOccured += DtmSpecificEventOccured;
                 Initialize();
             }, callback, asyncState);
-            _dtmOperation.Start(async, Fdt.Dtm.CommonComponent.Contract.DtmOperations.DtmOperationExecutionType.Asynchronous);
-            return async;
+            _dtmOperation.Start(operation, Fdt.Dtm.CommonComponent.Contract.DtmOperations.DtmOperationExecutionType.Asynchronous);
+            return operation;
         }
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace Shared.Infrastructure
 
         public IAsyncResult BeginClose(ProgressCallback progress, AsyncCallback callback, object asyncState)
         {
-            var asyncResult = new DtmOperation("UiFunction.Close", op =>
+            var operation = new DtmOperation("UiFunction.Close", context =>
             {
                 // Unsubscribing before Close stops new ProcessDtmEvents operations from being
                 // scheduled while Close releases what Initialize set up.
@@ -130,8 +130,8 @@ namespace Shared.Infrastructure
             },
                                                callback,
                                                asyncState);
-            _uiComponent.DtmOperation.Start(asyncResult, DtmOperationExecutionType.Asynchronous);
-            return asyncResult;
+            _uiComponent.DtmOperation.Start(operation, DtmOperationExecutionType.Asynchronous);
+            return operation;
         }
 
         /// <summary>

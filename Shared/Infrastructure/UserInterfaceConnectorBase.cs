@@ -49,8 +49,7 @@ namespace Shared.Infrastructure
 
                         // An exception from the handler ends the whole operation, and responses
                         // already built are not returned.
-                        var response = ProcessUiMessage(request);
-                        responseMessages.Add(response);
+                        responseMessages.Add(ProcessUiMessage(request));
                     }
 
                     return responseMessages;
