@@ -243,7 +243,7 @@ namespace Melviza.Device.Dtm
         /// </summary>
         public SetPvLowerRangeResponseMessage SetPvLowerRange()
         {
-            var command = (byte) 37;
+            byte command = 37;
 
             var request = new HartTransactionRequest(command)
             {
@@ -262,7 +262,7 @@ namespace Melviza.Device.Dtm
         /// </summary>
         public SetPvUpperRangeResponseMessage SetPvUpperRange()
         {
-            var command = (byte) 36;
+            byte command = 36;
 
             var request = new HartTransactionRequest(command)
             {
@@ -322,13 +322,13 @@ namespace Melviza.Device.Dtm
 
             command = 201;
 
-            var sqrtFunctionSettings = new HartTransactionRequest(command)
+            var sqrtFunctionRequest = new HartTransactionRequest(command)
             {
                 CommunicationData = Methods
                     .CreateCommunicationData(_preambuleCount, _isPrimaryMaster, _deviceAddressInternal, command)
             };
             isSuccessful &= SendRequestAndProcessResponse(
-                sqrtFunctionSettings,
+                sqrtFunctionRequest,
                 response =>
                 {
                     measureSettings.SqrtLinear = response.CommunicationData[0];
@@ -694,7 +694,7 @@ namespace Melviza.Device.Dtm
                 response =>
                 {
                     newAssemblyNumber = ((uint) response.CommunicationData[0] << 16) +
-                                        ((uint) response.CommunicationData[1] << 8) + (uint) response.CommunicationData[2];
+                                        ((uint) response.CommunicationData[1] << 8) + response.CommunicationData[2];
                 });
 
             if (!isSuccessful)
@@ -722,13 +722,13 @@ namespace Melviza.Device.Dtm
             {
                 pollingAddress, (byte) (pollingAddress == 0 ? 1 : 0)
             };
-            var writePollingAddress = new HartTransactionRequest(command)
+            var writePollingAddressRequest = new HartTransactionRequest(command)
             {
                 CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster,
                     _deviceAddressInternal, command, data)
             };
 
-            bool isSuccessful = SendRequestAndProcessResponse(writePollingAddress,
+            bool isSuccessful = SendRequestAndProcessResponse(writePollingAddressRequest,
                 response => { newPollingAddress = response.CommunicationData[0]; });
 
             if (!isSuccessful)
@@ -753,14 +753,14 @@ namespace Melviza.Device.Dtm
 
             byte command = 227;
 
-            var readCurrentLoopFilterRequest = new HartTransactionRequest(command)
+            var peakDetectorRequest = new HartTransactionRequest(command)
             {
                 CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster,
                     _deviceAddressInternal,
                     command)
             };
 
-            bool isSuccessful = SendRequestAndProcessResponse(readCurrentLoopFilterRequest,
+            bool isSuccessful = SendRequestAndProcessResponse(peakDetectorRequest,
                 response =>
                 {
                     status.PvFactoryMin = GetFloat(response.CommunicationData, 0);
@@ -792,12 +792,12 @@ namespace Melviza.Device.Dtm
         {
             byte command = 228;
 
-            var currentLoopFilterRequest = new HartTransactionRequest(command)
+            var resetPeakDetectorRequest = new HartTransactionRequest(command)
             {
                 CommunicationData = Methods.CreateCommunicationData(_preambuleCount, _isPrimaryMaster,
                     _deviceAddressInternal, command)
             };
-            bool isSuccessful = SendRequestAndProcessResponse(currentLoopFilterRequest);
+            bool isSuccessful = SendRequestAndProcessResponse(resetPeakDetectorRequest);
             var responseMessage = ReadPeakDetector();
             isSuccessful &= responseMessage.IsSuccessful;
             
@@ -914,35 +914,34 @@ namespace Melviza.Device.Dtm
                     {
                         SendInfoMessage("Проверка устройства...", false);
                         // Byte 4 selects the layout of the response. A value of 7 means the
-                        // expanded device type is in bytes 17..18 and the 16-bit type is in bytes
+                        // manufacturer id is in bytes 17..18 and the 16-bit type is in bytes
                         // 1..2. A value of 5 means byte 1 must match on its own and byte 2 holds
                         // the type. Any other value is rejected.
-                        var axisLow = response.CommunicationData[4];
-                        var axisByte1 = response.CommunicationData[1];
-                        var axisByte2 = response.CommunicationData[2];
-                        ushort axisUshort = 0;
-                        if (axisLow == 0x07)
+                        var hartVersion = response.CommunicationData[4];
+                        var deviceIdHigh = response.CommunicationData[1];
+                        var deviceIdLow = response.CommunicationData[2];
+                        ushort deviceId = 0;
+                        if (hartVersion == 0x07)
                         {
                             // Bytes 17..18 are big-endian.
-                            int expandedDeviceType = (response.CommunicationData[17] << 8) + response.CommunicationData[18];
-                            if (expandedDeviceType != 0x60B2)
+                            int manufacturerId = (response.CommunicationData[17] << 8) + response.CommunicationData[18];
+                            if (manufacturerId != 0x60B2)
                             {
                                 ThrowDeviceIsNotSupportedException();
                             }
 
-                            axisUshort = axisByte1;
-                            axisUshort <<= 8;
-                            axisUshort += axisByte2;
+                            deviceId = deviceIdHigh;
+                            deviceId <<= 8;
+                            deviceId += deviceIdLow;
                         }
-                        else if (axisLow == 0x05)
+                        else if (hartVersion == 0x05)
                         {
-                            byte deviceType = axisByte1;
-                            if (deviceType != 0xFD)
+                            if (deviceIdHigh != 0xFD)
                             {
                                 ThrowDeviceIsNotSupportedException();
                             }
                             
-                            axisUshort = axisByte2;
+                            deviceId = deviceIdLow;
                         }
                         else
                         {
@@ -951,22 +950,22 @@ namespace Melviza.Device.Dtm
 
                         // Both layouts must end up with the same 16-bit value. Any other value is
                         // rejected.
-                        if (axisUshort != 0xE35B)
+                        if (deviceId != (ushort) DeviceId.ID_F_H7)
                         {
                             ThrowDeviceIsNotSupportedException();
                         }
 
                         // The last three bytes of the long address are the 24-bit unique ID from
                         // bytes 9..11, split back into separate bytes.
-                        var axis = (response.CommunicationData[9] << 16) +
+                        var uniqueId = (response.CommunicationData[9] << 16) +
                                    (response.CommunicationData[10] << 8) + response.CommunicationData[11];
                         var deviceAddress = new HartLongAddress
                         {
-                            Address1 = axisByte1,
-                            Address2 = axisByte2,
-                            Address3 = (byte) (axis >> 16),
-                            Address4 = (byte) ((axis >> 8) & 0xFF),
-                            Address5 = (byte) (axis & 0xFF)
+                            Address1 = deviceIdHigh,
+                            Address2 = deviceIdLow,
+                            Address3 = (byte) (uniqueId >> 16),
+                            Address4 = (byte) ((uniqueId >> 8) & 0xFF),
+                            Address5 = (byte) (uniqueId & 0xFF)
                         };
 
                         // The tags passed here are fixed strings. Addressing uses the five-byte

@@ -38,8 +38,7 @@ namespace Melviza.Device.Dtm
                     // responses line up with requests by index.
                     foreach (var requestMessage in requestMessages)
                     {
-                        var response = ProcessDtmMessage(requestMessage);
-                        responses.Add(response);
+                        responses.Add(ProcessDtmMessage(requestMessage));
                     }
 
                     return responses;

@@ -50,7 +50,7 @@ namespace Melviza.Device.Dtm
                     return _communicationController.WriteAdditionalDeviceInfo(writeAdditionalDeviceInfoRequestMessage
                         .AdditionalDeviceInfo);
 
-                case ReadSensofInfoRequestMessage _:
+                case ReadSensorInfoRequestMessage _:
 
                     return _communicationController.ReadSensorInfo();
 
@@ -250,7 +250,7 @@ namespace Melviza.Device.Dtm
 
             typeof(WriteAdditionalDeviceInfoResponseMessage),
 
-            typeof(ReadSensofInfoRequestMessage),
+            typeof(ReadSensorInfoRequestMessage),
 
             typeof(ReadSensorInfoResponseMessage),
 

@@ -119,7 +119,7 @@ namespace Melviza.Dtm.Configuration
             DeviceIdentValue<int?> deviceScopeIdentValue = new DeviceIdentValue<int?>(null);
 
             IdentityInfo identityInfo = new IdentityInfo(MelvizaHart7, MelvizaHart7Name, DtmVendor);
-            DeviceClassification categoryClass = new DeviceClassification(DeviceClassification.ClassificationId.Switch);
+            DeviceClassification deviceClassification = new DeviceClassification(DeviceClassification.ClassificationId.Switch);
 
             // The dataset format id passed here is MelvizaHart7DatasetFormatId, which ties stored
             // datasets to this device type.
@@ -127,7 +127,7 @@ namespace Melviza.Dtm.Configuration
                                                                     DeviceTypeCategory.Generic, identityInfo,
                                                                     new DatasetFormatId(MelvizaHart7DatasetFormatId), hartBusCategory,
                                                                     CommunicationCapability.CommunicatesWithDevices,
-                                                                    categoryClass);
+                                                                    deviceClassification);
 
             // All nine ident fields take the same unconstrained value.
             HartDeviceIdentInfo deviceIdentity = new HartDeviceIdentInfo(HartBasicInfo.ProtocolId,

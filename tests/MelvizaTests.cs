@@ -127,7 +127,7 @@ namespace Tests
         [Fact]
         public void SensorInfoComesFromCommand214()
         {
-            var info = new Session().Send<ReadSensorInfoResponseMessage>(new ReadSensofInfoRequestMessage()).SensorInfo;
+            var info = new Session().Send<ReadSensorInfoResponseMessage>(new ReadSensorInfoRequestMessage()).SensorInfo;
 
             Assert.Equal(PressureSensorType.ST_GAUGE, info.PressureSensorType);
             Assert.False(info.IsSensorHaveStaticPressure);

@@ -196,7 +196,7 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
             base.StartSendOperation<SensorInfo, ReadSensorInfoResponseMessage>(
                 "ReadSensorInfo",
                 "Считать информацию о сенсоре",
-                new ReadSensofInfoRequestMessage(),
+                new ReadSensorInfoRequestMessage(),
                 _viewModelInternal.SensorInfo,
                 response => {
                     _viewModelInternal.SensorInfo.DeviceParameters = response.SensorInfo;

@@ -52,7 +52,7 @@ namespace Frame
                 new CheckIsConnectedRequestMessage(),
                 new ReadMelvizaDeviceInfoRequestMessage(),
                 new ReadAdditionalDeviceInfoRequestMessage(),
-                new ReadSensofInfoRequestMessage(),
+                new ReadSensorInfoRequestMessage(),
                 new SetPvSimulationValueRequestMessage(false, 0),
                 new ReadMeasureRequestMessage(),
                 new ReadMeasureSettingsRequestMessage(),

@@ -36,8 +36,7 @@ namespace Melviza.Dtm.Device
         protected override NetworkDataContainer CreateNetworkDataContainer()
         {
             // The network data takes this DTM's system tag, and 7 is the default address.
-            Guid TestGuid = DtmComponent.RuntimeInformation.DtmSystemTag;
-            return new NetworkDataContainer(TestGuid, 7);
+            return new NetworkDataContainer(DtmComponent.RuntimeInformation.DtmSystemTag, 7);
         }
 
         protected override FunctionInfo CreateFunctions()
@@ -53,13 +52,11 @@ namespace Melviza.Dtm.Device
 
             // DefaultFunctionId must equal a key in FunctionByIdDictionary. If entry 1 is removed
             // or renumbered, the default no longer points at any listed function.
-            FunctionInfo functionInfo = new FunctionInfo()
+            return new FunctionInfo()
             {
                 FunctionItems = functionList,
                 DefaultFunctionId = 1,
             };
-
-            return functionInfo;
         }
 
         protected override IDtmMessageConnector CreateDtmMessageConnector()
