@@ -40,11 +40,11 @@ namespace Melviza.Dtm.UserInterface.AddressUi
         {
             var operation = new DtmOperation("GetPollingAddressRange", context =>
             {
-                var response = _dtmUiMessaging.BeginSendMessages(new FdtList<DtmRequestMessage>
+                var asyncResult = _dtmUiMessaging.BeginSendMessages(new FdtList<DtmRequestMessage>
                 {
                     new GetPollingAddressRangeRequestMessage()
                 }, null, null, null);
-                var messages = _dtmUiMessaging.EndSendMessages(response);
+                var messages = _dtmUiMessaging.EndSendMessages(asyncResult);
                 if (messages.Count == 1 && messages[0] is GetPollingAddressRangeResponseMessage rangeResponse)
                 {
                     _viewModel.Addresses = rangeResponse.AddressRange == HartNetworkData.PollingAddressRangeSelection.SingleAddressOnly
@@ -64,11 +64,11 @@ namespace Melviza.Dtm.UserInterface.AddressUi
         {
             var operation = new DtmOperation("ChangeDeviceAddress", context =>
             {
-                var response = _dtmUiMessaging.BeginSendMessages(new FdtList<DtmRequestMessage>
+                var asyncResult = _dtmUiMessaging.BeginSendMessages(new FdtList<DtmRequestMessage>
                 {
                     new ChangeDeviceAddressRequestMessage(address)
                 }, null, null, null);
-                var messages = _dtmUiMessaging.EndSendMessages(response);
+                var messages = _dtmUiMessaging.EndSendMessages(asyncResult);
                 _viewModel.Result = messages.Count == 1 && messages[0] is ChangeDeviceAddressResponseMessage
                     ? "Адрес устройства изменён на " + address + "."
                     : "Не удалось сменить адрес устройства.";

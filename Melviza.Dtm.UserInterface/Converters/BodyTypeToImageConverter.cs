@@ -11,8 +11,7 @@ namespace Melviza.Dtm.UserInterface.Converters
         {
             // Unboxes directly: a null value or one of another type throws instead of returning
             // null.
-            var asMelvizaBodyType = (MelvizaBodyType) value;
-            switch (asMelvizaBodyType)
+            switch ((MelvizaBodyType) value)
             {
                 case MelvizaBodyType.T:
                     return _uri + "ID_T.png";

@@ -13,8 +13,7 @@ namespace Melviza.Dtm.UserInterface.Converters
                 return Binding.DoNothing;
             var asSqrtValue = (byte) value;
             // Each raw step is 0.2 percent, e.g. 50 → 10.0.
-            var percentage = asSqrtValue * 0.2;
-            return percentage;
+            return asSqrtValue * 0.2;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

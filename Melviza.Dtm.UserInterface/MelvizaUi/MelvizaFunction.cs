@@ -114,12 +114,12 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
                 _viewModelInternal.CurrentLoopValue.DeviceParameters.Value = 4f;
                 _viewModelInternal.AlarmLevelSettings.DeviceParameters = null;
                 _viewModelInternal.CurrentLoopFilter.DeviceParameters = null;
-                _viewModelInternal.AdditionalDeviceSettings1.DeviceParameters.AssemblyNumberInput.Value = 0;
-                _viewModelInternal.AdditionalDeviceSettings1.DeviceParameters.PollingAddressToWrite = 0;
+                _viewModelInternal.AdditionalDeviceSettings.DeviceParameters.AssemblyNumberInput.Value = 0;
+                _viewModelInternal.AdditionalDeviceSettings.DeviceParameters.PollingAddressToWrite = 0;
                 // Release clears the sections on the UI thread as a non-abortable operation, so
                 // the bound controls never see a half-cleared view model. Sections the reads
                 // replace wholesale are set to null. MeasurementsAdjustment, CurrentLoopValue and
-                // AdditionalDeviceSettings1 are instead reset field by field, because later code
+                // AdditionalDeviceSettings are instead reset field by field, because later code
                 // writes into their DeviceParameters without a null check.
                 _viewModelInternal.AdditionalDeviceStatus.DeviceParameters = null;
                 _viewModelInternal.PeakDetectorStatus.DeviceParameters = null;
@@ -137,14 +137,14 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
         /// </summary>
         public void CheckIsConnected()
         {
-            var checkConnectionOperation = new DtmOperation("CheckIsConnected", function =>
+            var checkConnectionOperation = new DtmOperation("CheckIsConnected", context =>
             {
-                var functionRequests = new Fdt.FdtList<Fdt.Dtm.DtmRequestMessage>
+                var requests = new Fdt.FdtList<Fdt.Dtm.DtmRequestMessage>
                 {
                     new CheckIsConnectedRequestMessage()
                 };
 
-                var responseMessages = base.SendRequests(functionRequests);
+                var responseMessages = base.SendRequests(requests);
 
                 if (responseMessages.Count == 1 && responseMessages[0] is CheckIsConnectedResponseMessage checkConnectionResponse)
                 {
@@ -566,11 +566,11 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
             this.StartSendOperation<AdditionalDeviceSettings, WriteAssemblyNumberResponseMessage>(
                 "WriteAssemblyNumber",
                 "Записать номер сборки",
-                new WriteAssemblyNumberRequestMessage(_viewModelInternal.AdditionalDeviceSettings1.DeviceParameters.AssemblyNumberInput.Value),
-                _viewModelInternal.AdditionalDeviceSettings1, 
+                new WriteAssemblyNumberRequestMessage(_viewModelInternal.AdditionalDeviceSettings.DeviceParameters.AssemblyNumberInput.Value),
+                _viewModelInternal.AdditionalDeviceSettings, 
                 response =>
                 {
-                    _viewModelInternal.AdditionalDeviceSettings1.DeviceParameters.AssemblyNumberInput.Value = response.NewAssemblyNumber;
+                    _viewModelInternal.AdditionalDeviceSettings.DeviceParameters.AssemblyNumberInput.Value = response.NewAssemblyNumber;
                 });
         }
 
@@ -579,11 +579,11 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
             this.StartSendOperation<AdditionalDeviceSettings, WritePollingAddressResponseMessage>(
                 "WritePollingAddress",
                 "Записать адрес опроса",
-                new WritePollingAddressRequestMessage(_viewModelInternal.AdditionalDeviceSettings1.DeviceParameters.PollingAddressToWrite),
-                _viewModelInternal.AdditionalDeviceSettings1, 
+                new WritePollingAddressRequestMessage(_viewModelInternal.AdditionalDeviceSettings.DeviceParameters.PollingAddressToWrite),
+                _viewModelInternal.AdditionalDeviceSettings, 
                 response =>
                 {
-                    _viewModelInternal.AdditionalDeviceSettings1.DeviceParameters.PollingAddressToWrite = response.NewPollingAddress;
+                    _viewModelInternal.AdditionalDeviceSettings.DeviceParameters.PollingAddressToWrite = response.NewPollingAddress;
                 });
         }
         
@@ -618,7 +618,7 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
         }
 
         /// <summary>
-        /// Reboot and factory reset report through AdditionalDeviceSettings2 and refresh no local
+        /// Reboot and factory reset report through RebootAndReset and refresh no local
         /// data. Values already shown stay as they were until they are read again.
         /// </summary>
         public void RebootDevice()
@@ -627,7 +627,7 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
                 "RebootDevice",
                 "Перезагрузить устройство",
                 new RebootDeviceRequestMessage(),
-                _viewModelInternal.AdditionalDeviceSettings2);
+                _viewModelInternal.RebootAndReset);
         }
         
         public void ResetDeviceToFactory()
@@ -636,7 +636,7 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
                 "ResetDeviceToFactory",
                 "Сбросить устройство до заводских настроек",
                 new ResetDeviceToFactoryRequestMessage(),
-                _viewModelInternal.AdditionalDeviceSettings2);
+                _viewModelInternal.RebootAndReset);
         }
     
         public void ReadAdditionalDeviceStatus()
@@ -684,7 +684,7 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
     
         #endregion
 
-        #region Additional
+        #region Trims
 
         /// <summary>
         /// Zero and scale trims use the same message type but update separate view-model sections.

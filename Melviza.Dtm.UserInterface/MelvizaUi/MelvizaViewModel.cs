@@ -122,7 +122,7 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
             new DeviceParametersContainer<MelvizaAlarmLevelSettings>();
         public DeviceParametersContainer<ByteInput> CurrentLoopFilter { get; } = 
             new DeviceParametersContainer<ByteInput>();
-        public DeviceParametersContainer<AdditionalDeviceSettings> AdditionalDeviceSettings1 {get;} = 
+        public DeviceParametersContainer<AdditionalDeviceSettings> AdditionalDeviceSettings {get;} = 
             new DeviceParametersContainer<AdditionalDeviceSettings>
                 {DeviceParameters = new AdditionalDeviceSettings()};
         /// <summary>
@@ -131,7 +131,7 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
         public DeviceParametersContainer<PasswordSettings> PasswordSettings { get; } = 
             new DeviceParametersContainer<PasswordSettings>
                 {DeviceParameters = new PasswordSettings()};
-        public DeviceParametersContainer<object> AdditionalDeviceSettings2 {get;} = 
+        public DeviceParametersContainer<object> RebootAndReset {get;} = 
             new DeviceParametersContainer<object>();
         public DeviceParametersContainer<AdditionalDeviceStatus> AdditionalDeviceStatus { get; } = 
             new DeviceParametersContainer<AdditionalDeviceStatus>();
@@ -199,13 +199,9 @@ namespace Melviza.Dtm.UserInterface.MelvizaUi
            _function.ReadPeakDetector();
            _function.ReadAdditionalDeviceStatus();
         }
-        /// <summary>
-        /// The direct cast throws InvalidCastException if the MelvizaFunction passed in is not a
-        /// UiFunctionBase.
-        /// </summary>
         public override void Release()
         {
-            ((UiFunctionBase)_function).Release();
+            _function.Release();
         }
 
         public void CreateCommands()
