@@ -46,7 +46,7 @@ namespace MireFen.Dtm.Configuration
         /// <summary>
         /// Null until the first call to GetDeviceTypes or GetDeviceType fills it.
         /// </summary>
-        private List<TypeConfiguration> _TypeConfigurations;
+        private List<TypeConfiguration> _typeConfigurations;
 
         #endregion
 
@@ -76,7 +76,7 @@ namespace MireFen.Dtm.Configuration
         {
             // The list is built once and cached; later calls return the same instance, so callers
             // that modify it change what every later lookup sees.
-            return _TypeConfigurations ?? (_TypeConfigurations = CreateDeviceTypeList());
+            return _typeConfigurations ?? (_typeConfigurations = CreateDeviceTypeList());
         }
 
         /// <summary>
@@ -89,13 +89,13 @@ namespace MireFen.Dtm.Configuration
             // Same lazy build as GetDeviceTypes, so either method may be called first; the check
             // is not synchronized, so concurrent first calls may each build a list and the last
             // assignment wins.
-            if (_TypeConfigurations == null)
-                _TypeConfigurations = CreateDeviceTypeList();
+            if (_typeConfigurations == null)
+                _typeConfigurations = CreateDeviceTypeList();
                 
             // First throws InvalidOperationException when no entry matches, so an unknown
             // identifier is an exception rather than a null result; the list built here holds only
             // the single DeviceTypeId entry.
-            return _TypeConfigurations.First(tc => tc.Identity.Id == identifier);
+            return _typeConfigurations.First(tc => tc.Identity.Id == identifier);
         }
 
         /// <summary>

@@ -191,16 +191,15 @@ namespace MireFen.Dtm
 		/// </summary>
 		private HartTransactionResponse ProcessHartTransactionRequest(HartTransactionRequest request)
 		{
-			DtmOperation<HartTransactionResponse> operation2 = new DtmOperation<HartTransactionResponse>(
+			DtmOperation<HartTransactionResponse> operation = new DtmOperation<HartTransactionResponse>(
 				"ProcessHartTransactionRequest", 
 				delegate (DtmOperationContext context)
 				{
-					HartTransactionResponse response = SendHartRequest(request);
-					return response;
+					return SendHartRequest(request);
 				});
 
-			_dtmComponent.DtmOperation.Start(operation2, DtmOperationExecutionType.Serialized);
-			return DtmOperation<HartTransactionResponse>.End(operation2);
+			_dtmComponent.DtmOperation.Start(operation, DtmOperationExecutionType.Serialized);
+			return DtmOperation<HartTransactionResponse>.End(operation);
 		}
 
 		/// <summary>
@@ -219,16 +218,16 @@ namespace MireFen.Dtm
 
 				if (bytes == null)
 				{
-					HartTransactionResponse hartTransactionResponse1 = new HartTransactionResponse();
-					hartTransactionResponse1.Status = new HartStatus();
-					hartTransactionResponse1.ErrorInformation = new CommunicationError()
+					HartTransactionResponse errorResponse = new HartTransactionResponse();
+					errorResponse.Status = new HartStatus();
+					errorResponse.ErrorInformation = new CommunicationError()
 					{
 						Error = CommunicationErrors.Error9_NoResponse,
 						DtmSystemGuiLabel = _dtmComponent.RuntimeInformation.DtmSystemGuiLabel,
 						ErrorDescriptor = "Нет ответа от устройства."
 					};
 
-					resp = hartTransactionResponse1;
+					resp = errorResponse;
 					retryCount++;
 					continue;
 				}
@@ -236,17 +235,17 @@ namespace MireFen.Dtm
 				HartTransactionResponse hartTransactionResponse;
 				if (!TryParseResponse(bytes, out hartTransactionResponse))
 				{
-					HartTransactionResponse hartTransactionResponse1 = new HartTransactionResponse();
-					hartTransactionResponse1.CommunicationData = bytes;
-					hartTransactionResponse1.Status = new HartStatus();
-					hartTransactionResponse1.ErrorInformation = new CommunicationError()
+					HartTransactionResponse errorResponse = new HartTransactionResponse();
+					errorResponse.CommunicationData = bytes;
+					errorResponse.Status = new HartStatus();
+					errorResponse.ErrorInformation = new CommunicationError()
 					{
 						Error = CommunicationErrors.Error8_InvalidResponse,
 						DtmSystemGuiLabel = _dtmComponent.RuntimeInformation.DtmSystemGuiLabel,
 						ErrorDescriptor = "Не удалось разобрать ответ от устройства."
 					};
 
-					resp = hartTransactionResponse1;
+					resp = errorResponse;
 					retryCount++;
 					continue;
 				}
@@ -259,15 +258,15 @@ namespace MireFen.Dtm
 				}
 
 				{
-					HartTransactionResponse hartTransactionResponse1 = new HartTransactionResponse();
-					hartTransactionResponse1.Status = new HartStatus();
-					hartTransactionResponse1.ErrorInformation = new CommunicationError()
+					HartTransactionResponse errorResponse = new HartTransactionResponse();
+					errorResponse.Status = new HartStatus();
+					errorResponse.ErrorInformation = new CommunicationError()
 					{
 						Error = CommunicationErrors.Error8_InvalidResponse,
 						DtmSystemGuiLabel = _dtmComponent.RuntimeInformation.DtmSystemGuiLabel,
 						ErrorDescriptor = "Номер команды ответа не совпадал с номером команды запроса."
 					};
-					resp = hartTransactionResponse1;
+					resp = errorResponse;
 					retryCount++;
 				}
 			} while (retryCount < CommunicationRetriesNumber);
@@ -303,8 +302,8 @@ namespace MireFen.Dtm
 				// The checksum is computed again over the frame rebuilt from the parsed fields,
 				// not over the raw bytes, so anything skipped before the start byte is left out of
 				// it.
-				List<byte> list = CollectFrameBytes(startType, address, command, dataCount, data);
-				byte calculatedCrc = Methods.GetCrc(list.ToArray());
+				List<byte> frame = CollectFrameBytes(startType, address, command, dataCount, data);
+				byte calculatedCrc = Methods.GetCrc(frame.ToArray());
 				if (receivedCrc != calculatedCrc)
 				{
 					response = null;

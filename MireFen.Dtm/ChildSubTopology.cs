@@ -105,8 +105,8 @@ namespace MireFen.Dtm
 					// Only the child last recorded by ChildAdded receives the address message.
 					// After that the tag is reset to Guid.Empty, and addressList is returned
 					// unchanged.
-					var child = _dtmComponent.FrameApplication.Topology.BeginGetDtm(_childGuid, null, null);
-					IDtmProxy dtmProxy = _dtmComponent.FrameApplication.Topology.EndGetDtm(child);
+					var getDtmResult = _dtmComponent.FrameApplication.Topology.BeginGetDtm(_childGuid, null, null);
+					IDtmProxy dtmProxy = _dtmComponent.FrameApplication.Topology.EndGetDtm(getDtmResult);
 					FdtList<DtmRequestMessage> messages = new FdtList<DtmRequestMessage> { new SetDeviceAddressRequestMessage() };
 					try
 					{

@@ -46,13 +46,11 @@ namespace MireFen.Dtm
                 functionItems.Add(pair.Value);
             }
 
-            var functionInfo = new FunctionInfo
+            return new FunctionInfo
             {
                 FunctionItems = functionItems,
                 DefaultFunctionId = 1,
             };
-
-            return functionInfo;
         }
         /// <summary>
         /// UserInterfaceConnector casts this channel's Communication to ChildCommunicationBase.
@@ -70,9 +68,7 @@ namespace MireFen.Dtm
 
         protected override NetworkDataContainer CreateNetworkDataContainer()
         {
-            var dtmSystemTag = DtmComponent.RuntimeInformation.DtmSystemTag;
-            var networkDataContext = new NetworkDataContainer(dtmSystemTag);
-            return networkDataContext;
+            return new NetworkDataContainer(DtmComponent.RuntimeInformation.DtmSystemTag);
         }
 
         protected override void InitializeInternal()

@@ -37,8 +37,7 @@ namespace MireFen.Dtm
                     _communicationController.ComPortName = message.NewComPort;
                     return new ChangeComPortResponseMessage();
                 case CheckConnectionStatusRequestMessage _:
-                    var response = new CheckConnectionStatusResponseMessage(_communicationController.IsConnected);
-                    return response;
+                    return new CheckConnectionStatusResponseMessage(_communicationController.IsConnected);
                 case ChangeCommunicationTimeoutInSecondsRequestMessage message:
                     // Send reads this value on every call, so it applies from the next exchange.
                     _communicationController.ConnectionTimeoutInSeconds = message.CommunicationTimeoutInSeconds;
@@ -61,7 +60,7 @@ namespace MireFen.Dtm
         {
             // Every request, response and event type exchanged with the user interface belongs in
             // this list.
-            var knownMessageTypes = new List<Type>
+            return new List<Type>
             {
                 typeof(ChangeComPortRequestMessage),
                 typeof(ChangeComPortResponseMessage),
@@ -75,8 +74,6 @@ namespace MireFen.Dtm
                 typeof(ChangeMasterTypeRequestMessage),
                 typeof(ChangeMasterTypeResponseMessage),
             };
-
-            return knownMessageTypes;
         }
     }
 }

@@ -38,11 +38,11 @@ namespace MireFen.Dtm.UserInterface.MireFenUi
             _isViewOpened = true;
             var operation = new DtmOperation("CheckMireFenConnectionStatus", (context, cancellation) =>
             {
-                var response = _dtmUiMessaging.BeginSendMessages(new FdtList<DtmRequestMessage>()
+                var asyncResult = _dtmUiMessaging.BeginSendMessages(new FdtList<DtmRequestMessage>()
                 {
                     new CheckConnectionStatusRequestMessage()
                 }, null, null, null);
-                var messages = _dtmUiMessaging.EndSendMessages(response);
+                var messages = _dtmUiMessaging.EndSendMessages(asyncResult);
                 CheckConnectionStatusResponseMessage checkConnectionStatusResponseMessage;
                 // Any other reply shape leaves IsConnected unchanged and starts no scan.
                 if (messages.Count == 1 && (checkConnectionStatusResponseMessage = messages[0] as CheckConnectionStatusResponseMessage) != null)
@@ -61,11 +61,10 @@ namespace MireFen.Dtm.UserInterface.MireFenUi
         protected override object CreateUserInterface()
         {
             _viewModel = new MireFenViewModel(this);
-            var view = new MireFenView
+            return new MireFenView
             {
                 DataContext = _viewModel
             };
-            return view;
         }
 
         private void StartScanComPorts()
@@ -99,13 +98,13 @@ namespace MireFen.Dtm.UserInterface.MireFenUi
 
         public void ChangeComPort(string comPort)
         {
-            var operation = new DtmOperation("ChangeComPort", action =>
+            var operation = new DtmOperation("ChangeComPort", context =>
             {
-                var response = _dtmUiMessaging.BeginSendMessages(new FdtList<DtmRequestMessage>()
+                var asyncResult = _dtmUiMessaging.BeginSendMessages(new FdtList<DtmRequestMessage>()
                 {
                     new ChangeComPortRequestMessage(comPort)
                 }, null, null, null);
-                _dtmUiMessaging.EndSendMessages(response);
+                _dtmUiMessaging.EndSendMessages(asyncResult);
             });
             // Settings changes go through _dtmOperation without the scan group name, so Close does
             // not wait for them.
@@ -114,39 +113,39 @@ namespace MireFen.Dtm.UserInterface.MireFenUi
 
         public void ChangeCommunicationTimeoutInSeconds(int communicationTimeoutInSeconds)
         {
-            var operation = new DtmOperation("ChangeCommunicationTimeoutInSeconds", action =>
+            var operation = new DtmOperation("ChangeCommunicationTimeoutInSeconds", context =>
             {
-                var response = _dtmUiMessaging.BeginSendMessages(new FdtList<DtmRequestMessage>()
+                var asyncResult = _dtmUiMessaging.BeginSendMessages(new FdtList<DtmRequestMessage>()
                 {
                     new ChangeCommunicationTimeoutInSecondsRequestMessage(communicationTimeoutInSeconds)
                 }, null, null, null);
-                _dtmUiMessaging.EndSendMessages(response);
+                _dtmUiMessaging.EndSendMessages(asyncResult);
             });
             _dtmOperation.Start(operation, DtmOperationExecutionType.Single);
         }
 
         public void ChangeCommunicationRetriesNumber(int communicationRetriesNumber)
         {
-            var operation = new DtmOperation("ChangeCommunicationRetriesNumber", action =>
+            var operation = new DtmOperation("ChangeCommunicationRetriesNumber", context =>
             {
-                var response = _dtmUiMessaging.BeginSendMessages(new FdtList<DtmRequestMessage>()
+                var asyncResult = _dtmUiMessaging.BeginSendMessages(new FdtList<DtmRequestMessage>()
                 {
                      new ChangeCommunicationRetriesNumberRequestMessage(communicationRetriesNumber)
                 }, null, null, null);
-                _dtmUiMessaging.EndSendMessages(response);
+                _dtmUiMessaging.EndSendMessages(asyncResult);
             });
             _dtmOperation.Start(operation, DtmOperationExecutionType.Single);
         }
 
         public void ChangeMasterType(Enums.MasterType masterType)
         {
-            var operation = new DtmOperation("ChangeMasterType", action =>
+            var operation = new DtmOperation("ChangeMasterType", context =>
             {
-                var response = _dtmUiMessaging.BeginSendMessages(new FdtList<DtmRequestMessage>()
+                var asyncResult = _dtmUiMessaging.BeginSendMessages(new FdtList<DtmRequestMessage>()
                 {
                     new ChangeMasterTypeRequestMessage(masterType)
                 }, null, null, null);
-                _dtmUiMessaging.EndSendMessages(response);
+                _dtmUiMessaging.EndSendMessages(asyncResult);
             });
             _dtmOperation.Start(operation, DtmOperationExecutionType.Single);
         }
